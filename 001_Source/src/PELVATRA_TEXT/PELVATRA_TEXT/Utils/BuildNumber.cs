@@ -1,0 +1,38 @@
+namespace QuareRen.Utils
+{
+    using System;
+    using System.Reflection;
+
+    internal class BuildHelper
+    {
+        /// <summary>
+        /// variable
+        /// </summary>
+        private static int m_buildNumberOffset = 5000;
+        private static int m_buildNumberOffset1 = 4000;
+
+        public static string FullBuildNumber
+        {
+            get
+            {
+                int buildNumber = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build;
+                if (buildNumber - m_buildNumberOffset1 > 0)
+                {
+                    buildNumber -= m_buildNumberOffset1;
+                }
+
+                return buildNumber.ToString();
+            }
+        }
+
+        public static string BuildNumber
+        {
+            get
+            {
+                int buildNumber = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build;
+                if (buildNumber - m_buildNumberOffset > 0) buildNumber -= m_buildNumberOffset;
+                return buildNumber.ToString();
+            }
+        }
+    }
+}
