@@ -303,8 +303,6 @@ namespace QuareRen.Utils
         public static void PageSetup(AxTXTextControl _axTXTextControl)
         {
             _axTXTextControl.SectionFormatDialog((short)Enums.SectionFormatDialogConstants.SectionFormatPageMargins);
-            _axTXTextControl.FindReplace((short)Enums.FindReplaceConstants.FindReplaceFind);
-            _axTXTextControl.FindReplace((short)Enums.FindReplaceConstants.FindReplaceRepl);
         }
 
         public static void Find(AxTXTextControl _axTXTextControl)
@@ -406,7 +404,7 @@ namespace QuareRen.Utils
                     break;
 
                 case Enums.SizeChange.Down:
-                    if (_axTXTextControl.FontSize > 0)
+                    if (_axTXTextControl.FontSize > 1)
                         _axTXTextControl.FontSize -= 1;
                     break;
 

@@ -55,7 +55,21 @@ namespace QuareRen.Utils
             ResetTop = 0x0400,
             ResetBottom = 0x0800,
             ResetTabulator = 0x1000,
-            ResetConnectionBoxes = -0x8000
+            ResetConnectionBoxes = -0x8000,
+            FrameBackground = 0x2000
+        }
+
+
+        public enum FieldTypeConstants
+        {
+            fieldPage = 0x0001
+        }
+
+
+        public enum FindReplaceConstants
+        {
+            FindReplaceFind = 0x0001,
+            FindReplaceRepl = 0x0002
         }
 
 
@@ -95,6 +109,12 @@ namespace QuareRen.Utils
             Headers = 0x0001,
             Column = 0x0002,
             Borders = 0x0003
+        }
+
+
+        public enum SectionFormatDialogConstants
+        {
+            SectionFormatPageMargins = 0x0000
         }
 
 

@@ -10,7 +10,8 @@ namespace UpdaterComponent
 {
 	public class Updater : System.ComponentModel.Component
 	{
-		public enum Result { NewVersion , CurrentVersion , CannotAccessServer , XMLNotValid , ProgramNotFound }
+		public enum Result { NewVersion , CurrentVersion , CannotAccessServer , XMLNotValid , ProgramNotFound ,
+			UpdateExists = NewVersion , NoUpdatesFound = CurrentVersion , ErrorCannotAccessServer = CannotAccessServer , ErrorXMLNotValid = XMLNotValid , ErrorProgramNotFound = ProgramNotFound }
 		public delegate void DelSendResult(Result e);
 		private delegate void DelThreadResult(Result e);
 

@@ -65,7 +65,7 @@ namespace QuareRen.Utils
         /// </summary>
         public static string UpdaterURL
         {
-            get { return "http://updates.intersoft.example/xml/wersje_programow.xml"; }
+            get { return Properties.Settings.Default.UpdaterURL; }
         }
 
         /// <summary>
