@@ -83,8 +83,10 @@ namespace AxTx4oleLib
             short streamType = Convert.ToInt16(format);
             if (m_streamTypesText.Contains(streamType))
                 Text = File.ReadAllText(fileName);
+            else if (streamType == m_streamTypeRTF)
+                LoadFile(fileName, RichTextBoxStreamType.RichText);
             else
-                LoadFile(streamType == m_streamTypeRTF ? fileName : ConvertFile(fileName, "rtf"), RichTextBoxStreamType.RichText);
+                InTempFolder(folder => LoadFile(ConvertFile(fileName, "rtf", folder), RichTextBoxStreamType.RichText));
         }
 
         public void Save(string fileName, int offset, object format, int option)
@@ -100,9 +102,12 @@ namespace AxTx4oleLib
             }
             else
             {
-                string rtfFile = Path.Combine(CreateTempFolder(), Path.GetFileNameWithoutExtension(fileName) + ".rtf");
-                SaveFile(rtfFile, RichTextBoxStreamType.RichText);
-                File.Copy(ConvertFile(rtfFile, streamType == 9 ? "doc" : streamType == 13 ? "docx" : "pdf"), fileName, true);
+                InTempFolder(folder =>
+                {
+                    string rtfFile = Path.Combine(folder, Path.GetFileNameWithoutExtension(fileName) + ".rtf");
+                    SaveFile(rtfFile, RichTextBoxStreamType.RichText);
+                    File.Copy(ConvertFile(rtfFile, streamType == 9 ? "doc" : streamType == 13 ? "docx" : "pdf", folder), fileName, true);
+                });
             }
         }
 
@@ -112,11 +117,10 @@ namespace AxTx4oleLib
         }
 
         /// <summary>
-        /// Converts the file by LibreOffice into a new temporary folder and returns the converted file.
+        /// Converts the file by LibreOffice into the folder and returns the converted file.
         /// </summary>
-        private static string ConvertFile(string fileName, string extension)
+        private static string ConvertFile(string fileName, string extension, string folder)
         {
-            string folder = CreateTempFolder();
             using (Process soffice = Process.Start(new ProcessStartInfo("soffice", string.Format("--headless --convert-to {0} --outdir \"{1}\" \"{2}\"", extension, folder, fileName)) { UseShellExecute = false }))
             {
                 soffice.WaitForExit();
@@ -128,9 +132,17 @@ namespace AxTx4oleLib
             return converted;
         }
 
-        private static string CreateTempFolder()
+        private static void InTempFolder(Action<string> _action)
         {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                _action(folder);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
         #endregion Content -------------------------------------------------
 
@@ -543,7 +555,8 @@ namespace AxTx4oleLib
         {
             short table = TableAtInputPos, row = TableRowAtInputPos, col = TableColAtInputPos;
             TableCellAttributeConstants[] frames = { TableCellAttributeConstants.tcaFrameLeftStyle, TableCellAttributeConstants.tcaFrameRightStyle, TableCellAttributeConstants.tcaFrameTopStyle, TableCellAttributeConstants.tcaFrameBottomStyle };
-            CheckBox[] frameBoxes = frames.Select(frame => new CheckBox() { Text = frame.ToString(), Checked = get_TableCellAttribute(table, row, col, frame) != 0 }).ToArray();
+            string[] frameNames = { "Left line", "Right line", "Top line", "Bottom line" };
+            CheckBox[] frameBoxes = frames.Select((frame, i) => new CheckBox() { Text = frameNames[i], Checked = get_TableCellAttribute(table, row, col, frame) != 0 }).ToArray();
             ComboBox vertPosBox = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList };
             vertPosBox.Items.AddRange(new object[] { "Top", "Middle", "Bottom" });
             vertPosBox.SelectedIndex = get_TableCellAttribute(table, row, col, TableCellAttributeConstants.tcaVertPos);
@@ -578,7 +591,9 @@ namespace AxTx4oleLib
                 form.Controls.Add(panel);
                 form.AcceptButton = okButton;
                 form.CancelButton = cancelButton;
-                return form.ShowDialog(this);
+                DialogResult dialogResult = form.ShowDialog(this);
+                Focus();
+                return dialogResult;
             }
         }
         #endregion Dialogs -------------------------------------------------

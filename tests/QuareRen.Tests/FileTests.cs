@@ -62,6 +62,20 @@ namespace QuareRen.Tests
         }
 
         [Fact]
+        public void OpenABrokenFile_ShowsTheErrorAndGivesANewDocument()
+        {
+            FileInfo file = WriteFile("letter.docx", "PK\u0003\u0004broken");
+            Document document = new Document(3);
+            bool opened = true;
+
+            Form message = WithDialogs(() => opened = DialogHelpers.OpenFileShortcut(NewTextControl(), file, ref document, true), dialog => dialog.Close()).Single();
+
+            Assert.False(opened);
+            Assert.StartsWith("The file " + file.FullName + " cannot be opened", MessageText(message));
+            Assert.Equal("Dokument(1)", document.FileName);
+        }
+
+        [Fact]
         public void Save_WritesTheBoundFileBackInItsType()
         {
             FileInfo file = WriteFile("letter.rtf", @"{\rtf1\ansi Dear Sir\par}");
