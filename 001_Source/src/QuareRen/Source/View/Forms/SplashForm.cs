@@ -28,7 +28,7 @@ namespace QuareRen.View.Forms
         {
             m_splashForm = new SplashForm();
             m_splashForm.Show();
-            m_splashForm.Refresh();
+            Application.DoEvents();
         }
 
         public static void CloseSplash()
