@@ -483,6 +483,7 @@ namespace AxTx4oleLib
             if (ShowControlDialog(action == 2 ? "Replace" : "Find", controls) != DialogResult.OK || findBox.Text == "")
                 return;
 
+            // Find selects the next occurrence after the selection; replace goes through every one from the start.
             int found = Find(findBox.Text, action == 2 ? 0 : SelectionStart + SelectionLength, RichTextBoxFinds.None);
             while (found >= 0)
             {

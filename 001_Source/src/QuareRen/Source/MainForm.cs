@@ -45,6 +45,7 @@ namespace QuareRen
                 DialogHelpers.OpenFileShortcut(m_textControl, fileToOpen, ref m_document, parentFile == null);
             }
 
+            // A normal start checks for updates once the window shows.
             m_checkUpdates = parentFile == null;
             UpdateTitle();
         }
