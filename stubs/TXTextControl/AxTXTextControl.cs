@@ -4,8 +4,11 @@
 // converted by LibreOffice (soffice --headless --convert-to) through RTF in a temporary folder.
 // What the RichTextBox does not keep (page settings, paragraph frames, headers, footers, fields, table cell
 // attributes) is kept in memory and not laid out on pages or written to files.
+// Superscript and subscript (BaseLine), indent (IndentL), line spacing, list type, columns and text direction are
+// stored but not shown or saved; text direction does set the alignment.
 // A table is a block of consecutive lines that contain tab characters: each line a row, its tab-separated
 // fields the cells, tables numbered 1, 2, ... in document order.
+// Select column selects one continuous range, from the column's first cell to its last.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -39,6 +42,14 @@ namespace AxTx4oleLib
             public FieldTypeConstants Type;
         }
         #endregion Privates Fields -----------------------------------------
+
+        /// <summary>
+        /// The window is made at once: Mono's RichTextBox gives its whole text the control's font when it is made.
+        /// </summary>
+        public AxTXTextControl()
+        {
+            CreateHandle();
+        }
 
         #region Kept values ------------------------------------------------
         public short BaseLine { get; set; }
@@ -98,14 +109,14 @@ namespace AxTx4oleLib
             }
             else if (streamType == m_streamTypeRTF)
             {
-                SaveFile(fileName, RichTextBoxStreamType.RichText);
+                SaveRtf(fileName);
             }
             else
             {
                 InTempFolder(folder =>
                 {
                     string rtfFile = Path.Combine(folder, Path.GetFileNameWithoutExtension(fileName) + ".rtf");
-                    SaveFile(rtfFile, RichTextBoxStreamType.RichText);
+                    SaveRtf(rtfFile);
                     File.Copy(ConvertFile(rtfFile, streamType == 9 ? "doc" : streamType == 13 ? "docx" : "pdf", folder), fileName, true);
                 });
             }
@@ -114,6 +125,14 @@ namespace AxTx4oleLib
         public void RTFImport(string fileName)
         {
             LoadFile(fileName, RichTextBoxStreamType.RichText);
+        }
+
+        /// <summary>
+        /// Mono's RichTextBox ends the RTF it writes with a paragraph mark that the text does not hold; it is dropped.
+        /// </summary>
+        private void SaveRtf(string _fileName)
+        {
+            File.WriteAllText(_fileName, Regex.Replace(Rtf, @"\\par\s*}\s*$", "}"));
         }
 
         /// <summary>
@@ -174,13 +193,13 @@ namespace AxTx4oleLib
         public string FontName
         {
             get { return CurrentFont.Name; }
-            set { SelectionFont = new Font(value, CurrentFont.SizeInPoints, CurrentFont.Style); }
+            set { ChangeFont(font => new Font(value, font.SizeInPoints, font.Style)); }
         }
 
         public short FontSize
         {
             get { return (short)Math.Round(CurrentFont.SizeInPoints); }
-            set { SelectionFont = new Font(CurrentFont.FontFamily, value, CurrentFont.Style); }
+            set { ChangeFont(font => new Font(font.FontFamily, value, font.Style)); }
         }
 
         public new Color ForeColor
@@ -227,9 +246,12 @@ namespace AxTx4oleLib
             }
         }
 
+        /// <summary>
+        /// The font at the input position or of the selection's first character.
+        /// </summary>
         private Font CurrentFont
         {
-            get { return SelectionFont ?? Font; }
+            get { return SelectionLength > 0 ? PartsInOneFont()[0].Font : SelectionFont ?? Font; }
         }
 
         private short GetFontStyle(FontStyle _style)
@@ -239,7 +261,51 @@ namespace AxTx4oleLib
 
         private void SetFontStyle(FontStyle _style, short _on)
         {
-            SelectionFont = new Font(CurrentFont, _on == 1 ? CurrentFont.Style | _style : CurrentFont.Style & ~_style);
+            ChangeFont(font => new Font(font, _on == 1 ? font.Style | _style : font.Style & ~_style));
+        }
+
+        /// <summary>
+        /// Gives the input position, or each part of the selection that is in one font, its font changed by the
+        /// function; the selection and the current area stay.
+        /// </summary>
+        private void ChangeFont(Func<Font, Font> _change)
+        {
+            int start = SelectionStart, length = SelectionLength;
+            HeaderFooterConstants activeArea = m_activeArea;
+            if (length == 0)
+                SelectionFont = _change(CurrentFont);
+            foreach ((int Start, int Length, Font Font) part in PartsInOneFont())
+            {
+                Select(part.Start, part.Length);
+                SelectionFont = _change(part.Font);
+            }
+            Select(start, length);
+            m_activeArea = activeArea;
+        }
+
+        /// <summary>
+        /// Start, length and font of each part of the selection whose characters have one font. Mono's RichTextBox
+        /// gives no sure SelectionFont for characters that differ in font, nor at the border of two fonts, so the
+        /// characters are read one by one in a copy of the selection without a window, where that is sure and quick.
+        /// </summary>
+        private List<(int Start, int Length, Font Font)> PartsInOneFont()
+        {
+            List<(int Start, int Length, Font Font)> parts = new List<(int Start, int Length, Font Font)>();
+            using (RichTextBox copy = new RichTextBox() { Rtf = SelectedRtf })
+            {
+                // A last character that ends no line is read wrong; after SelectAll, SelectionLength counts each line end twice.
+                copy.AppendText("\n");
+                Font[] fonts = Enumerable.Range(0, Math.Min(SelectionLength, TextLength - SelectionStart)).Select(i => { copy.Select(i, 1); return copy.SelectionFont; }).ToArray();
+                for (int i = 0, partStart = 0; i < fonts.Length; i++)
+                {
+                    if (i == fonts.Length - 1 || !Equals(fonts[i + 1], fonts[partStart]))
+                    {
+                        parts.Add((SelectionStart + partStart, i + 1 - partStart, fonts[partStart]));
+                        partStart = i + 1;
+                    }
+                }
+            }
+            return parts;
         }
 
         /// <summary>

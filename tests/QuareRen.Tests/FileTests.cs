@@ -76,7 +76,7 @@ namespace QuareRen.Tests
         }
 
         [Fact]
-        public void Save_WritesTheBoundFileBackInItsType()
+        public void Save_WritesTheBoundFileBackInItsTypeWithTheSameText()
         {
             FileInfo file = WriteFile("letter.rtf", @"{\rtf1\ansi Dear Sir\par}");
             AxTXTextControl textControl = NewTextControl();
@@ -88,6 +88,9 @@ namespace QuareRen.Tests
             Assert.True(DialogHelpers.SaveFile(textControl, ref document));
 
             Assert.Contains(@"\b", File.ReadAllText(file.FullName));
+            MainController.FileStreamClose();
+            DialogHelpers.OpenFileShortcut(textControl, file, ref document, true);
+            Assert.Equal("Dear Sir\n", textControl.Text);
             MainController.FileStreamClose();
         }
 
@@ -106,7 +109,7 @@ namespace QuareRen.Tests
             Assert.Equal(Enums.StreamType.MicrosoftWord, document.StreamType);
             AxTXTextControl reopened = NewTextControl();
             DialogHelpers.OpenFileShortcut(reopened, document.CurrentOpenFile, ref document, false);
-            Assert.Equal("Dear Sir", reopened.Text.TrimEnd());
+            Assert.Equal("Dear Sir\n", reopened.Text);
             MainController.FileStreamClose();
         }
 

@@ -29,6 +29,25 @@ namespace QuareRen.Tests
         }
 
         [Fact]
+        public void StylesAndSize_OnASelectionOfTwoFontsKeepEachCharactersOtherFont()
+        {
+            MainForm mainForm = NewMainForm();
+            AxTXTextControl textControl = TextControl(mainForm);
+            textControl.Text = "Dear Anna";
+            textControl.Select(0, 4);
+            textControl.SelectionFont = new Font(FontFamily.GenericSerif, 14, FontStyle.Italic);
+            textControl.SelectAll();
+
+            ClickMenu(mainForm, "Format", "Bold");
+            ClickMenu(mainForm, "Format", "Grow font");
+
+            textControl.Select(0, 1);
+            Assert.Equal(new Font(FontFamily.GenericSerif, 15, FontStyle.Italic | FontStyle.Bold), textControl.SelectionFont);
+            textControl.Select(5, 1);
+            Assert.Equal(new Font(textControl.Font.FontFamily, 15, FontStyle.Bold), textControl.SelectionFont);
+        }
+
+        [Fact]
         public void StylesAndBaseLine_ToggleAndSetTogether()
         {
             AxTXTextControl textControl = NewTextControl("Dear Sir");

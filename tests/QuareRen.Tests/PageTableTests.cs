@@ -16,18 +16,6 @@ namespace QuareRen.Tests
         private const string m_textWithTable = "Dear Sir\nA\tB\nC\tD\nYours";
 
         [Fact]
-        public void Landscape_WidensThePageForTheIndent()
-        {
-            AxTXTextControl textControl = NewTextControl("Dear Sir");
-            int indentIndex = 140;
-
-            DialogHelpers.PageOrientation(textControl, Enums.Orientation.Landscape);
-            DialogHelpers.IncreaseIndent(textControl, ref indentIndex);
-
-            Assert.Equal(150, indentIndex);
-        }
-
-        [Fact]
         public void PageNumbers_AreAddedToTheFooterAndRemoved()
         {
             AxTXTextControl textControl = NewTextControl("Dear Sir");

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -45,8 +46,23 @@ namespace QuareRen.Tests
             MainForm mainForm = NewMainForm(file);
 
             Assert.Equal("PelvaTra-TEXT - letter.rtf", mainForm.Text);
-            Assert.Equal("Dear Sir", TextControl(mainForm).Text.TrimEnd());
+            Assert.Equal("Dear Sir\n", TextControl(mainForm).Text);
             Assert.Contains(MainController.GetRecentFileList(), item => item.LabelPath == file.FullName);
+        }
+
+        [Fact]
+        public void StartWithAFile_ShowsItInItsOwnFonts()
+        {
+            FileInfo file = WriteFile("letter.rtf", @"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\f0\fs24 Dear Sir\par}");
+            MainForm mainForm = NewMainForm(file);
+
+            mainForm.Show();
+            Application.DoEvents();
+
+            TextControl(mainForm).Select(0, 4);
+            Assert.Equal(new Font("Arial", 12).Name, TextControl(mainForm).FontName);
+            Assert.Equal(12, TextControl(mainForm).FontSize);
+            mainForm.Close();
         }
 
         [Fact]
@@ -86,7 +102,7 @@ namespace QuareRen.Tests
             MainForm mainForm = NewMainForm(file, WriteFile("parent.file", ""));
 
             Assert.Equal("PelvaTra-TEXT - Dokument(1).rtf", mainForm.Text);
-            Assert.Equal("Dear Sir", TextControl(mainForm).Text.TrimEnd());
+            Assert.Equal("Dear Sir\n", TextControl(mainForm).Text);
         }
 
         [Fact]

@@ -57,26 +57,19 @@ namespace QuareRen.Tests
         }
 
         [Fact]
-        public void CheckUpdatesSynchronusly_FindsANewerVersionAndItsLink()
+        public void CheckUpdatesSynchronusly_SendsTheResultAndFindsTheLinkOfANewerVersion()
         {
             Updater updater = NewUpdater(m_newerVersion);
 
-            List<Updater.Result> results = CheckSynchronusly(updater, false);
-
-            Assert.Equal(new[] { Updater.Result.NewVersion }, results.ToArray());
+            Assert.Equal(new[] { Updater.Result.NewVersion }, CheckSynchronusly(updater, false).ToArray());
             Assert.Equal("3.6.0", updater.CurrentVersion.ToString());
             Assert.Equal("http://127.0.0.1:8000/", updater.LinkFileName);
-        }
 
-        [Theory]
-        [InlineData(m_sameVersion, true, new[] { Updater.Result.CurrentVersion })]
-        [InlineData(m_sameVersion, false, new Updater.Result[0])]
-        [InlineData(m_otherProgram, false, new[] { Updater.Result.ProgramNotFound })]
-        [InlineData(m_invalidXml, false, new[] { Updater.Result.XMLNotValid })]
-        [InlineData(null, false, new[] { Updater.Result.CannotAccessServer })]
-        public void CheckUpdatesSynchronusly_SendsTheResult(string _versionsList, bool _notifyWhenNoUpdates, Updater.Result[] _results)
-        {
-            Assert.Equal(_results, CheckSynchronusly(NewUpdater(_versionsList), _notifyWhenNoUpdates).ToArray());
+            Assert.Equal(new[] { Updater.Result.CurrentVersion }, CheckSynchronusly(NewUpdater(m_sameVersion), true).ToArray());
+            Assert.Empty(CheckSynchronusly(NewUpdater(m_sameVersion), false).ToArray());
+            Assert.Equal(new[] { Updater.Result.ProgramNotFound }, CheckSynchronusly(NewUpdater(m_otherProgram), false).ToArray());
+            Assert.Equal(new[] { Updater.Result.XMLNotValid }, CheckSynchronusly(NewUpdater(m_invalidXml), false).ToArray());
+            Assert.Equal(new[] { Updater.Result.CannotAccessServer }, CheckSynchronusly(NewUpdater(null), false).ToArray());
         }
 
         [Fact]

@@ -240,13 +240,18 @@ namespace QuareRen
 
         private void ChooseFont()
         {
-            using (FontDialog fontDialog = new FontDialog() { Font = m_textControl.SelectionFont ?? m_textControl.Font })
+            FontStyle fontStyle = (m_textControl.FontBold == 1 ? FontStyle.Bold : 0) | (m_textControl.FontItalic == 1 ? FontStyle.Italic : 0)
+                | (m_textControl.FontUnderline == 1 ? FontStyle.Underline : 0) | (m_textControl.FontStrikethru == 1 ? FontStyle.Strikeout : 0);
+            using (FontDialog fontDialog = new FontDialog() { Font = new Font(m_textControl.FontName, m_textControl.FontSize, fontStyle) })
             {
                 if (fontDialog.ShowDialog(this) == DialogResult.OK)
                 {
                     DialogHelpers.ChangeFontFamilyName(m_textControl, fontDialog.Font.Name);
                     DialogHelpers.ChangeFontSize(m_textControl, (decimal)fontDialog.Font.SizeInPoints);
-                    DialogHelpers.FontStyleSet(m_textControl, fontDialog.Font.Style);
+
+                    // Styles left as they were stay each character's own.
+                    if (fontDialog.Font.Style != fontStyle)
+                        DialogHelpers.FontStyleSet(m_textControl, fontDialog.Font.Style);
                 }
             }
         }

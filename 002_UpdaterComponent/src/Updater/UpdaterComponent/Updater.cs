@@ -389,7 +389,17 @@ namespace UpdaterComponent
 		public void Navigate()
 		{
 			if( psi.FileName != "" && IsWebLink( psi.FileName ) )
-				Process.Start( psi );
+			{
+				// Where the shell cannot open a link (Mono on Linux), the desktop's opener does.
+				try
+				{
+					Process.Start( psi );
+				}
+				catch( Win32Exception )
+				{
+					Process.Start( "xdg-open" , psi.FileName );
+				}
+			}
 		}
 
 		private static bool IsWebLink( string link )
