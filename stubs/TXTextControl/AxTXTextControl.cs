@@ -109,14 +109,14 @@ namespace AxTx4oleLib
             }
             else if (streamType == m_streamTypeRTF)
             {
-                SaveRtf(fileName);
+                File.WriteAllText(fileName, WithoutLastPar(Rtf));
             }
             else
             {
                 InTempFolder(folder =>
                 {
                     string rtfFile = Path.Combine(folder, Path.GetFileNameWithoutExtension(fileName) + ".rtf");
-                    SaveRtf(rtfFile);
+                    File.WriteAllText(rtfFile, WithoutLastPar(Rtf));
                     File.Copy(ConvertFile(rtfFile, streamType == 9 ? "doc" : streamType == 13 ? "docx" : "pdf", folder), fileName, true);
                 });
             }
@@ -128,11 +128,11 @@ namespace AxTx4oleLib
         }
 
         /// <summary>
-        /// Mono's RichTextBox ends the RTF it writes with a paragraph mark that the text does not hold; it is dropped.
+        /// Mono's RichTextBox ends the RTF it writes or copies with a paragraph mark that the text does not hold.
         /// </summary>
-        private void SaveRtf(string _fileName)
+        private static string WithoutLastPar(string _rtf)
         {
-            File.WriteAllText(_fileName, Regex.Replace(Rtf, @"\\par\s*}\s*$", "}"));
+            return Regex.Replace(_rtf, @"\\par\s*}\s*$", "}");
         }
 
         /// <summary>
@@ -363,9 +363,8 @@ namespace AxTx4oleLib
         {
             if (format == 3 && Clipboard.ContainsData(DataFormats.Rtf))
             {
-                // Mono's RichTextBox ends the RTF it copies with a paragraph mark that the text copied does not hold.
                 string rtf = (string)Clipboard.GetData(DataFormats.Rtf);
-                SelectedRtf = Clipboard.GetText().EndsWith("\n") ? rtf : Regex.Replace(rtf, @"\\par\s*}\s*$", "}");
+                SelectedRtf = Clipboard.GetText().EndsWith("\n") ? rtf : WithoutLastPar(rtf);
             }
             else if (format == 5 && Clipboard.ContainsText())
                 SelectedText = Clipboard.GetText();

@@ -61,15 +61,15 @@ namespace QuareRen.Tests
         {
             Updater updater = NewUpdater(m_newerVersion);
 
-            Assert.Equal(new[] { Updater.Result.NewVersion }, CheckSynchronusly(updater, false).ToArray());
+            Assert.Equal(new[] { Updater.Result.NewVersion }, CheckSynchronusly(updater, false));
             Assert.Equal("3.6.0", updater.CurrentVersion.ToString());
             Assert.Equal("http://127.0.0.1:8000/", updater.LinkFileName);
 
-            Assert.Equal(new[] { Updater.Result.CurrentVersion }, CheckSynchronusly(NewUpdater(m_sameVersion), true).ToArray());
-            Assert.Empty(CheckSynchronusly(NewUpdater(m_sameVersion), false).ToArray());
-            Assert.Equal(new[] { Updater.Result.ProgramNotFound }, CheckSynchronusly(NewUpdater(m_otherProgram), false).ToArray());
-            Assert.Equal(new[] { Updater.Result.XMLNotValid }, CheckSynchronusly(NewUpdater(m_invalidXml), false).ToArray());
-            Assert.Equal(new[] { Updater.Result.CannotAccessServer }, CheckSynchronusly(NewUpdater(null), false).ToArray());
+            Assert.Equal(new[] { Updater.Result.CurrentVersion }, CheckSynchronusly(NewUpdater(m_sameVersion), true));
+            Assert.Empty(CheckSynchronusly(NewUpdater(m_sameVersion), false));
+            Assert.Equal(new[] { Updater.Result.ProgramNotFound }, CheckSynchronusly(NewUpdater(m_otherProgram), false));
+            Assert.Equal(new[] { Updater.Result.XMLNotValid }, CheckSynchronusly(NewUpdater(m_invalidXml), false));
+            Assert.Equal(new[] { Updater.Result.CannotAccessServer }, CheckSynchronusly(NewUpdater(null), false));
         }
 
         [Fact]
@@ -98,12 +98,12 @@ namespace QuareRen.Tests
             return new Updater() { URL = VersionsFile(_versionsList), ProgramName = "PelvaTra-TEXT", StrVersion = "3.5.6813" };
         }
 
-        private static List<Updater.Result> CheckSynchronusly(Updater _updater, bool _notifyWhenNoUpdates)
+        private static Updater.Result[] CheckSynchronusly(Updater _updater, bool _notifyWhenNoUpdates)
         {
             List<Updater.Result> results = new List<Updater.Result>();
             _updater.SendResult += results.Add;
             _updater.CheckUpdatesSynchronusly(_notifyWhenNoUpdates);
-            return results;
+            return results.ToArray();
         }
     }
 }
