@@ -31,9 +31,13 @@ namespace QuareRen.Tests
             DialogHelpers.Paste(textControl, Enums.PasteFormat.PlainText);
             Assert.Equal("Dear Dear", textControl.Text);
 
+            textControl.Select(9, 0);
+            DialogHelpers.Clip(textControl, Enums.Clip.Pastes);
+            Assert.Equal("Dear DearDear", textControl.Text);
+
             textControl.Select(0, 5);
             DialogHelpers.Clip(textControl, Enums.Clip.Clears);
-            Assert.Equal("Dear", textControl.Text);
+            Assert.Equal("DearDear", textControl.Text);
         }
 
         [Fact]

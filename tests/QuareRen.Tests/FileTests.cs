@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -92,6 +93,13 @@ namespace QuareRen.Tests
             DialogHelpers.OpenFileShortcut(textControl, file, ref document, true);
             Assert.Equal("Dear Sir\n", textControl.Text);
             MainController.FileStreamClose();
+
+            // A new document saved where a folder has its name: the message names the file chosen.
+            Document newDocument = new Document(1);
+            Directory.SetCurrentDirectory(file.DirectoryName);
+            Directory.CreateDirectory("Dokument(1).rtf");
+            List<Form> dialogs = WithDialogs(() => DialogHelpers.SaveFile(textControl, ref newDocument), dialog => ClickButton(dialog, dialog.Text == "Save As" ? "Save" : "OK"), 2);
+            Assert.StartsWith("The file " + Path.Combine(file.DirectoryName, "Dokument(1).rtf") + " cannot", MessageText(dialogs[1]));
         }
 
         [Fact]

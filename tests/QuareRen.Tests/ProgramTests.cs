@@ -48,6 +48,7 @@ namespace QuareRen.Tests
             Assert.Equal("PelvaTra-TEXT - letter.rtf", mainForm.Text);
             Assert.Equal("Dear Sir\n", TextControl(mainForm).Text);
             Assert.Contains(MainController.GetRecentFileList(), item => item.LabelPath == file.FullName);
+            WithDialogs(() => Assert.Equal("Dear Sir\n", TextControl(NewMainForm(WriteFile("LETTER.RTF", m_letterRtf))).Text), dialog => dialog.Close());
         }
 
         [Fact]
@@ -84,10 +85,12 @@ namespace QuareRen.Tests
             Assert.Equal(0, RunProgram(Path.Combine(Path.GetTempPath(), "missing.rtf")));
         }
 
-        [Fact]
-        public void StartWithTypeOfRun1_ConvertsTheRtfToAPdfBesideItAndEnds()
+        [Theory]
+        [InlineData("letter.rtf")]
+        [InlineData("LETTER.RTF")]
+        public void StartWithTypeOfRun1_ConvertsTheRtfToAPdfBesideItAndEnds(string _name)
         {
-            FileInfo file = WriteFile("letter.rtf", m_letterRtf);
+            FileInfo file = WriteFile(_name, m_letterRtf);
 
             Assert.Equal(0, RunProgram(file.FullName, "1"));
 

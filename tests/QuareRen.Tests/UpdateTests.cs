@@ -80,6 +80,8 @@ namespace QuareRen.Tests
             Assert.True(new Updater.Version("3.10.0") > new Updater.Version("3.9.9"));
             Assert.True(new Updater.Version("3.5.6814") > new Updater.Version("3.5.6813"));
             Assert.False(new Updater.Version("3.5.6813") > new Updater.Version("3.5.6813"));
+            Assert.False(new Updater.Version("3.5.6813") < new Updater.Version("3.5.6813"));
+            Assert.True(new Updater.Version("3.5.6813") < new Updater.Version("3.6.0"));
             Assert.Equal("0.0.0", Updater.Version.FromString("3.5").ToString());
         }
 

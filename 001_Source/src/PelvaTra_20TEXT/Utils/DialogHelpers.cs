@@ -28,7 +28,7 @@ namespace QuareRen.Utils
                 var entityType = Enums.StreamType.RTF;
 
                 // Custom for file.
-                switch (file.Extension)
+                switch (file.Extension.ToLower())
                 {
                     case ".rtf":
                         okOpen = true;
@@ -260,7 +260,7 @@ namespace QuareRen.Utils
                     }
                     catch (Exception)
                     {
-                        MyUtils.ShowErrorMessage(string.Format(TranslationManager.Instance.TranslationProvider.Translate("General.ErrorFileIsUsed"), _document.FullName));
+                        MyUtils.ShowErrorMessage(string.Format(TranslationManager.Instance.TranslationProvider.Translate("General.ErrorFileIsUsed"), file.FullName));
 
                         return false;
                     }
@@ -438,7 +438,7 @@ namespace QuareRen.Utils
 
         public static void Clip(AxTXTextControl _axTXTextControl, Enums.Clip _ClipAction)
         {
-            if (_axTXTextControl.CanCopy)
+            if (_axTXTextControl.CanCopy || _ClipAction == Enums.Clip.Pastes)
             {
                 _axTXTextControl.Clip((short)_ClipAction);
             }
@@ -714,7 +714,7 @@ namespace QuareRen.Utils
         {
             NewFile(_axTXTextControl);
 
-            if (fileRTF.Extension == ".rtf")
+            if (fileRTF.Extension.ToLower() == ".rtf")
             {
                 _axTXTextControl.RTFImport(fileRTF.ToString());
                 _axTXTextControl.Save(filePDF.ToString(), 0, Enums.StreamType.AdobePDF, 0);

@@ -179,7 +179,7 @@ namespace UpdaterComponent
                     return false;
                 }
 
-				return !(A > B);
+				return B > A;
 			}
 
 			public override string ToString()

@@ -32,6 +32,10 @@ namespace QuareRen.Utils
             {
                 // nepovedlo se otevrit soubor, vyskocime.
             }
+            catch (UnauthorizedAccessException)
+            {
+                // soubor jen pro cteni, vyskocime.
+            }
         }
 
         public static void FileStreamClose()
