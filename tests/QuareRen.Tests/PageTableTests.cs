@@ -80,7 +80,7 @@ namespace QuareRen.Tests
             AxTXTextControl textControl = NewTextControl(m_textWithTable);
             textControl.Select(m_textWithTable.LastIndexOf('D'), 0);
 
-            DialogHelpers.SetAlignmentCellVertAlign(textControl, Enums.CellAlignHorizontal.Bottom);
+            DialogHelpers.SetAlignmentCellVertAlign(textControl, Enums.CellAlignVert.Bottom);
             DialogHelpers.SetAlignmentCellHorizontalPos(textControl, Enums.Align.Center);
             Assert.Equal(2, textControl.get_TableCellAttribute(1, 2, 2, TableCellAttributeConstants.tcaVertPos));
             Assert.Equal(HorizontalAlignment.Center, textControl.SelectionAlignment);

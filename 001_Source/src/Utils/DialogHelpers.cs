@@ -893,7 +893,7 @@ namespace QuareRen.Utils
             }
         }
 
-        public static void SetAlignmentCellVertAlign(AxTXTextControl _axTXTextControl, Enums.CellAlignHorizontal _align)
+        public static void SetAlignmentCellVertAlign(AxTXTextControl _axTXTextControl, Enums.CellAlignVert _align)
         {
             if (_axTXTextControl.TableAtInputPos != 0)
             {

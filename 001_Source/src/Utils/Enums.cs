@@ -12,7 +12,7 @@ namespace QuareRen.Utils
         }
 
 
-        public enum CellAlignHorizontal
+        public enum CellAlignVert
         {
             Top = 0x0000,
             Middle = 0x0001,
@@ -20,7 +20,7 @@ namespace QuareRen.Utils
         }
 
 
-        public enum CellAlignVert
+        public enum CellAlignHorizontal
         {
             Left = 0x0000,
             Center = 0x0750,
