@@ -9,16 +9,16 @@ namespace QuareRen.Utils
         /// variable
         /// </summary>
         private static int m_buildNumberOffset = 5000;
-        private static int m_buildNumberOffset1 = 4000;
+        private static int m_fullBuildNumberOffset = 4000;
 
         public static string FullBuildNumber
         {
             get
             {
                 int buildNumber = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.Build;
-                if (buildNumber - m_buildNumberOffset1 > 0)
+                if (buildNumber - m_fullBuildNumberOffset > 0)
                 {
-                    buildNumber -= m_buildNumberOffset1;
+                    buildNumber -= m_fullBuildNumberOffset;
                 }
 
                 return buildNumber.ToString();

@@ -415,9 +415,9 @@ namespace QuareRen.Utils
 
         public static void ChangeFontSize(AxTXTextControl _axTXTextControl, decimal _newFontSize)
         {
-            int int_boxAmount;
-            if ((int.TryParse(_newFontSize.ToString(), out int_boxAmount)) && ((int_boxAmount > 0) && (int_boxAmount < 201)))
-                _axTXTextControl.FontSize = (short)(int_boxAmount);
+            int fontSize;
+            if ((int.TryParse(_newFontSize.ToString(), out fontSize)) && ((fontSize > 0) && (fontSize < 201)))
+                _axTXTextControl.FontSize = (short)fontSize;
         }
 
         public static void FontSuperscript(AxTXTextControl _axTXTextControl)
@@ -728,11 +728,11 @@ namespace QuareRen.Utils
             var IDsFieldsToRemove = new List<short>();
 
             // Get TextControl HeaderFooter Value.
-            var headerFoo = _axTXTextControl.HeaderFooter;
+            var headerFooter = _axTXTextControl.HeaderFooter;
             short currentField = 0;
 
             // Check Footer value.
-            if ((headerFoo & HeaderFooterConstants.hfConstFooter) != 0)
+            if ((headerFooter & HeaderFooterConstants.hfConstFooter) != 0)
             {
                 // Activate deletted area.
                 HeaderFooter(_axTXTextControl, HeaderFooterConstants.hfConstFooter);
@@ -759,7 +759,7 @@ namespace QuareRen.Utils
             }
 
             // Check Header value.
-            if((headerFoo & HeaderFooterConstants.hfConstHeader) != 0)
+            if((headerFooter & HeaderFooterConstants.hfConstHeader) != 0)
             {
                 // Activate deletted area.
                 HeaderFooter(_axTXTextControl, HeaderFooterConstants.hfConstHeader);

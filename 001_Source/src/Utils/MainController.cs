@@ -16,7 +16,7 @@ namespace QuareRen.Utils
         #region Privates Fields --------------------------------------------
         private static FileStream myFileStream = null;
         private static Options m_options = new Options();
-        private static Queue<RecentOneItem> m_stacFileList = new Queue<RecentOneItem>();
+        private static Queue<RecentOneItem> m_recentFileQueue = new Queue<RecentOneItem>();
         private static Updater m_updater = null;
         #endregion Privates Fields -----------------------------------------
 
@@ -55,10 +55,10 @@ namespace QuareRen.Utils
         /// <returns></returns>
         public static List<RecentOneItem> GetRecentFileList()
         {
-            m_stacFileList.Clear();
+            m_recentFileQueue.Clear();
             foreach (RecentOneItem itemString in m_options.RecentItem.FilePathList)
             {
-                m_stacFileList.Enqueue(itemString);
+                m_recentFileQueue.Enqueue(itemString);
             }
             
             return new List<RecentOneItem>(m_options.RecentItem.FilePathList);
@@ -78,7 +78,7 @@ namespace QuareRen.Utils
 
             // test for exist in queque, if yes, return
             bool found = false;
-            foreach (RecentOneItem itemString in m_stacFileList)
+            foreach (RecentOneItem itemString in m_recentFileQueue)
             {
                 if (itemString.LabelPath == oneFileItem.LabelPath)
                 {
@@ -88,14 +88,14 @@ namespace QuareRen.Utils
 
             if (!found)
             {
-                m_stacFileList.Enqueue(oneFileItem);
-                if (m_stacFileList.Count > 7)
+                m_recentFileQueue.Enqueue(oneFileItem);
+                if (m_recentFileQueue.Count > 7)
                 {
-                    m_stacFileList.Dequeue();
+                    m_recentFileQueue.Dequeue();
                 }
 
                 m_options.RecentItem.FilePathList.Clear();
-                foreach (RecentOneItem itemString in m_stacFileList)
+                foreach (RecentOneItem itemString in m_recentFileQueue)
                 {
                     m_options.RecentItem.FilePathList.Add(itemString);
                 }

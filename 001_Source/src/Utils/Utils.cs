@@ -20,25 +20,25 @@ namespace QuareRen.Utils
             this.text = text;
         }
 
-        public static void selectedComboBoxById(ComboBox T, int gridValue)
+        public static void selectedComboBoxById(ComboBox comboBox, int gridValue)
         {
-            for (int w = 0; w < T.Items.Count; w++)
+            for (int w = 0; w < comboBox.Items.Count; w++)
             {
-                if (((Element)T.Items[w]).id == gridValue)
+                if (((Element)comboBox.Items[w]).id == gridValue)
                 {
-                    T.SelectedIndex = w;
+                    comboBox.SelectedIndex = w;
                     break;
                 }
             }
         }
 
-        public static void selectedComboBoxByValue(ComboBox T, string gridValue)
+        public static void selectedComboBoxByValue(ComboBox comboBox, string gridValue)
         {
-            for (int w = 0; w < T.Items.Count; w++)
+            for (int w = 0; w < comboBox.Items.Count; w++)
             {
-                if (((Element)T.Items[w]).text == gridValue)
+                if (((Element)comboBox.Items[w]).text == gridValue)
                 {
-                    T.SelectedIndex = w;
+                    comboBox.SelectedIndex = w;
                     break;
                 }
             }
