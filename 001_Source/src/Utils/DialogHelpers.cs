@@ -281,9 +281,9 @@ namespace QuareRen.Utils
             _axTXTextControl.PageMarginR = 1800;
 
             _axTXTextControl.ViewMode = 1;
-            _axTXTextControl.PageOrientation = 1;
+            _axTXTextControl.PageOrientation = (short)Enums.Orientation.Landscape;
 
-            _axTXTextControl.PageOrientation = 0;
+            _axTXTextControl.PageOrientation = (short)Enums.Orientation.Portrait;
             _axTXTextControl.FontSettings = 0;
 
             // Set content caret.
@@ -480,12 +480,12 @@ namespace QuareRen.Utils
             if (_direction == TextDirectionConstants.tdLeftToRight)
             {
                 _axTXTextControl.TextDirection = _direction;
-                _axTXTextControl.Alignment = 0; // Left
+                _axTXTextControl.Alignment = (short)Enums.Align.Left;
             }
             else if (_direction == TextDirectionConstants.tdRightToLeft)
             {
                 _axTXTextControl.TextDirection = _direction;
-                _axTXTextControl.Alignment = 1; // Right
+                _axTXTextControl.Alignment = (short)Enums.Align.Right;
             }
         }
 
@@ -561,8 +561,6 @@ namespace QuareRen.Utils
             var curCol = _axTXTextControl.TableColAtInputPos;
             var curRow = _axTXTextControl.TableRowAtInputPos;
             var curTable = _axTXTextControl.TableAtInputPos;
-            var numColumns = _axTXTextControl.get_TableColumns(curTable);
-            var numRows = _axTXTextControl.get_TableRows(curTable);
 
             // Get value.
             var attribValue = _axTXTextControl.get_TableCellAttribute(curTable, curRow, curCol, _borderPosition);
@@ -681,15 +679,13 @@ namespace QuareRen.Utils
                 }
                 else
                 {
-                    int shiftBits = (short)_borderPosition << 8;
-                    _axTXTextControl.FrameStyle = (short)shiftBits;
+                    _axTXTextControl.FrameStyle = (short)((short)_borderPosition << 8);
                 }
             }
             else if (_borderPosition == Enums.FrameStyle.ResetOutside)
             {
                 // Erase outside frame.
-                int shiftBits = (short)Enums.FrameStyle.Outside << 8;
-                _axTXTextControl.FrameStyle = (short)shiftBits;
+                _axTXTextControl.FrameStyle = (short)((short)Enums.FrameStyle.Outside << 8);
                 // Activate background frame.
                 _axTXTextControl.FrameStyle = (short)Enums.FrameStyle.FrameBackground;
             }
@@ -799,7 +795,7 @@ namespace QuareRen.Utils
             // Add page field.
             if (_axTXTextControl.FieldInsert(""))
             {
-                _axTXTextControl.Alignment = 2; // Center.
+                _axTXTextControl.Alignment = (short)Enums.Align.Center;
                 _axTXTextControl.set_FieldType(_axTXTextControl.FieldCurrent, (Tx4oleLib.FieldTypeConstants)Enums.FieldTypeConstants.fieldPage);
             }
         }
@@ -831,8 +827,6 @@ namespace QuareRen.Utils
                 var curCol = _axTXTextControl.TableColAtInputPos;
                 var curRow = _axTXTextControl.TableRowAtInputPos;
                 var curTable = _axTXTextControl.TableAtInputPos;
-                var numColumns = _axTXTextControl.get_TableColumns(curTable);
-                var numRows = _axTXTextControl.get_TableRows(curTable);
 
                 _axTXTextControl.TableCellSelect(curTable, curRow, curCol);
             }
@@ -842,11 +836,9 @@ namespace QuareRen.Utils
         {
             if (_axTXTextControl.TableAtInputPos != 0)
             {
-                var curCol = _axTXTextControl.TableColAtInputPos;
                 var curRow = _axTXTextControl.TableRowAtInputPos;
                 var curTable = _axTXTextControl.TableAtInputPos;
                 var numColumns = _axTXTextControl.get_TableColumns(curTable);
-                var numRows = _axTXTextControl.get_TableRows(curTable);
 
                 _axTXTextControl.TableSelectCells(curTable, curRow, 0, curRow, numColumns);
             }
@@ -857,9 +849,7 @@ namespace QuareRen.Utils
             if (_axTXTextControl.TableAtInputPos != 0)
             {
                 var curCol = _axTXTextControl.TableColAtInputPos;
-                var curRow = _axTXTextControl.TableRowAtInputPos;
                 var curTable = _axTXTextControl.TableAtInputPos;
-                var numColumns = _axTXTextControl.get_TableColumns(curTable);
                 var numRows = _axTXTextControl.get_TableRows(curTable);
 
                 _axTXTextControl.TableSelectCells(curTable, 0, curCol, numRows, curCol);
@@ -870,8 +860,6 @@ namespace QuareRen.Utils
         {
             if (_axTXTextControl.TableAtInputPos != 0)
             {
-                var curCol = _axTXTextControl.TableColAtInputPos;
-                var curRow = _axTXTextControl.TableRowAtInputPos;
                 var curTable = _axTXTextControl.TableAtInputPos;
                 var numColumns = _axTXTextControl.get_TableColumns(curTable);
                 var numRows = _axTXTextControl.get_TableRows(curTable);
@@ -884,10 +872,9 @@ namespace QuareRen.Utils
         {
             int row1 = 0;
             int col1 = 0;
-            short s = 0;
-            s = _axTXTextControl.TableFromSelection(ref col1, ref row1);
+            short tableFromSelection = _axTXTextControl.TableFromSelection(ref col1, ref row1);
 
-            if (_axTXTextControl.TableAtInputPos != 0 || s != 0)
+            if (_axTXTextControl.TableAtInputPos != 0 || tableFromSelection != 0)
             {
                 _axTXTextControl.TableAttrDialog();
             }
@@ -954,13 +941,11 @@ namespace QuareRen.Utils
             if (_indentIndex >= 10)
             {
                 _indentIndex -= 10;
-                int newIndentVal = _indentIndex * 57;
-                _axTXTextControl.IndentL = (short)newIndentVal;
+                _axTXTextControl.IndentL = (short)(_indentIndex * 57);
             }
             else
             {
-                int indentVal = 0;
-                _axTXTextControl.IndentL = (short)indentVal;
+                _axTXTextControl.IndentL = 0;
             }
         }
     }

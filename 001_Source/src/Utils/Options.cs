@@ -74,7 +74,7 @@ namespace QuareRen.Utils
             }
             catch (Exception)
             {
-                MyUtils.ShowErrorMessage(string.Format(TranslationManager.Instance.TranslationProvider.Translate("General.SavingFileError_DocumentSerializer"), new object[0]));
+                MyUtils.ShowErrorMessage(TranslationManager.Instance.TranslationProvider.Translate("General.SavingFileError_DocumentSerializer"));
             }
         }
 
@@ -93,7 +93,7 @@ namespace QuareRen.Utils
             }
             catch (Exception)
             {
-                MyUtils.ShowErrorMessage(string.Format(TranslationManager.Instance.TranslationProvider.Translate("General.LoadingFileError_DocumentSerializer"), new object[0]));
+                MyUtils.ShowErrorMessage(TranslationManager.Instance.TranslationProvider.Translate("General.LoadingFileError_DocumentSerializer"));
             }
             finally
             {
