@@ -56,9 +56,9 @@ namespace QuareRen.Utils
         public static List<RecentOneItem> GetRecentFileList()
         {
             m_recentFileQueue.Clear();
-            foreach (RecentOneItem itemString in m_options.RecentItem.FilePathList)
+            foreach (RecentOneItem recentItem in m_options.RecentItem.FilePathList)
             {
-                m_recentFileQueue.Enqueue(itemString);
+                m_recentFileQueue.Enqueue(recentItem);
             }
             
             return new List<RecentOneItem>(m_options.RecentItem.FilePathList);
@@ -78,9 +78,9 @@ namespace QuareRen.Utils
 
             // test for exist in queque, if yes, return
             bool found = false;
-            foreach (RecentOneItem itemString in m_recentFileQueue)
+            foreach (RecentOneItem recentItem in m_recentFileQueue)
             {
-                if (itemString.LabelPath == oneFileItem.LabelPath)
+                if (recentItem.LabelPath == oneFileItem.LabelPath)
                 {
                     found = true;
                 }
@@ -95,9 +95,9 @@ namespace QuareRen.Utils
                 }
 
                 m_options.RecentItem.FilePathList.Clear();
-                foreach (RecentOneItem itemString in m_recentFileQueue)
+                foreach (RecentOneItem recentItem in m_recentFileQueue)
                 {
-                    m_options.RecentItem.FilePathList.Add(itemString);
+                    m_options.RecentItem.FilePathList.Add(recentItem);
                 }
             }
         }
