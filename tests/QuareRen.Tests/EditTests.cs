@@ -8,7 +8,7 @@ using static QuareRen.Tests.TestHelpers;
 namespace QuareRen.Tests
 {
     /// <summary>
-    /// The Edit menu (jobs 12 and 13).
+    /// The Edit menu.
     /// </summary>
     public class EditTests
     {

@@ -13,7 +13,7 @@ using static QuareRen.Tests.TestHelpers;
 namespace QuareRen.Tests
 {
     /// <summary>
-    /// The File menu (jobs 6 to 11).
+    /// The File menu.
     /// </summary>
     public class FileTests
     {

@@ -9,7 +9,7 @@ using static QuareRen.Tests.TestHelpers;
 namespace QuareRen.Tests
 {
     /// <summary>
-    /// The Format menu (jobs 14 to 20).
+    /// The Format menu.
     /// </summary>
     public class FormatTests
     {

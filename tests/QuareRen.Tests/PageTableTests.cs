@@ -9,7 +9,7 @@ using static QuareRen.Tests.TestHelpers;
 namespace QuareRen.Tests
 {
     /// <summary>
-    /// The Page and Table menus (jobs 21 to 24).
+    /// The Page and Table menus.
     /// </summary>
     public class PageTableTests
     {

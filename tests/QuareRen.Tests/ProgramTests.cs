@@ -11,7 +11,7 @@ using static QuareRen.Tests.TestHelpers;
 namespace QuareRen.Tests
 {
     /// <summary>
-    /// The program's starts and its end (jobs 1 to 5).
+    /// The program's starts and its end.
     /// </summary>
     public class ProgramTests
     {

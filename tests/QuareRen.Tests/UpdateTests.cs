@@ -13,7 +13,7 @@ using static QuareRen.Tests.TestHelpers;
 namespace QuareRen.Tests
 {
     /// <summary>
-    /// Updates: the window's commands, MainController's check and the UpdaterComponent library (jobs 25 to 27).
+    /// Updates: the window's commands, MainController's check and the UpdaterComponent library.
     /// </summary>
     public class UpdateTests
     {
